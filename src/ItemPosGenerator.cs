@@ -1,0 +1,73 @@
+using UnityEngine;
+
+public class ItemPosGenerator : MonoBehaviour
+{
+
+    #region Variables
+
+    public GameObject[] randomPos;
+    public GameObject itemToCollect;
+
+    int Pos;
+    public bool destroyIt;
+    CircleCollider2D myCol;
+    PlayerMovement thePlayer;
+
+    #endregion
+
+    #region StartAndUPdate
+
+    private void Start()
+    {
+        destroyIt = false;
+        thePlayer = GetComponent<PlayerMovement>();
+        CreateItem();
+        // Hides every spawn marker and counts them; Pos ends equal to the array length.
+        foreach (GameObject i in randomPos)
+        {
+            Pos++;
+            randomPos[(Pos - 1)].SetActive(false);
+        }
+        // Random.Range with ints excludes the upper bound, so the index is always valid; an empty
+        // array would fail here.
+        int randomIndex = Random.Range(0, Pos);
+        Vector3 pos = randomPos[randomIndex].transform.position;
+        // This refers to the prefab, not the spawned copy, so SetActive and Destroy act on the
+        // prefab.
+        GameObject instantiated = itemToCollect.gameObject;
+        Instantiate(instantiated, pos, Quaternion.identity);
+        instantiated.SetActive(true);
+
+        Debug.Log("edw" + randomPos[randomIndex]);
+        if (destroyIt)
+        {
+            Destroy(instantiated);
+        }
+    }
+
+    #endregion
+
+
+
+    #region Συναρτήσεις Βοηθητικές
+
+    public void CreateItem()
+    {
+
+    }
+
+    private void OnTriggerStay2D(Collider2D other)
+    {
+        // The tag compared here contains a trailing space.
+        if (other.gameObject.tag == "Player " && Input.GetKeyDown(KeyCode.Space) && thePlayer.grabIt)
+        {
+            gameObject.SetActive(false);
+
+        }
+    }
+
+
+
+    #endregion
+
+}
