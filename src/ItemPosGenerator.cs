@@ -20,7 +20,7 @@ public class ItemPosGenerator : MonoBehaviour
     private void Start()
     {
         destroyIt = false;
-        thePlayer = GetComponent<PlayerMovement>();
+        thePlayer = FindObjectOfType<PlayerMovement>();
         CreateItem();
         // Hides every spawn marker and counts them; Pos ends equal to the array length.
         foreach (GameObject i in randomPos)
@@ -32,10 +32,8 @@ public class ItemPosGenerator : MonoBehaviour
         // array would fail here.
         int randomIndex = Random.Range(0, Pos);
         Vector3 pos = randomPos[randomIndex].transform.position;
-        // This refers to the prefab, not the spawned copy, so SetActive and Destroy act on the
-        // prefab.
         GameObject instantiated = itemToCollect.gameObject;
-        Instantiate(instantiated, pos, Quaternion.identity);
+        instantiated = Instantiate(instantiated, pos, Quaternion.identity);
         instantiated.SetActive(true);
 
         Debug.Log("edw" + randomPos[randomIndex]);
@@ -58,8 +56,7 @@ public class ItemPosGenerator : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D other)
     {
-        // The tag compared here contains a trailing space.
-        if (other.gameObject.tag == "Player " && Input.GetKeyDown(KeyCode.Space) && thePlayer.grabIt)
+        if (other.gameObject.tag == "Player" && Input.GetKeyDown(KeyCode.Space) && thePlayer.grabIt)
         {
             gameObject.SetActive(false);
 
