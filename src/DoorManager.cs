@@ -36,8 +36,7 @@ public class DoorManager : MonoBehaviour
     #region Βοηθητικές Συναρτήσεις
 
     /// <summary>
-    /// Any non-player collider staying in the trigger hides the hint, even while the player is also
-    /// inside.
+    /// Another collider staying in the trigger hides the hint only while the player is not inside.
     /// </summary>
     private void OnTriggerStay2D(Collider2D other)
     {
@@ -54,7 +53,7 @@ public class DoorManager : MonoBehaviour
                 thePlayer.openDoor = false;
             }
         }
-        else
+        else if (!thePlayer.myCol.IsTouching(GetComponent<Collider2D>()))
         {
             starts.SetActive(false);
         }

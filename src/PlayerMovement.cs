@@ -96,7 +96,10 @@ public class PlayerMovement : MonoBehaviour
                     WalkRight();
                     break;
                 case "Jump":
-                    jump.Play();
+                    if (isGrounded)
+                    {
+                        jump.Play();
+                    }
                     Jump();
                     break;
                 case "Idle":
@@ -118,6 +121,8 @@ public class PlayerMovement : MonoBehaviour
             case "Door":
                 Debug.Log("Doooor");
                 openDoor = true;
+                // A Space pressed before reaching this door does not open it.
+                openMode = false;
                 break;
             case "Ground":
                 isGrounded = true;

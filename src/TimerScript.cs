@@ -69,11 +69,9 @@ public class TimerScript : MonoBehaviour
             
             if (gameTimer >= 0 && canCount == true)
             {
-                // Adds 125 times deltaTime, cast to int, so at 60 fps each frame adds 2 (125 ×
-                // 0.0167 ≈ 2.08).
-                point += (int)((25 * pointS) * Time.deltaTime);//οι πόντοι σύμφωνα με το ωρολόγιο
-                                                              //σημαντικό να είναι int για να 'μην' έχει πολλά δεκαδικά
-                pointText.text = point.ToString();//μετατρέπει την μεταβλητή σε string για χρήση στο Text element στο ui
+                // Adds 125 points a second; the text shows whole points, with no decimals.
+                point += (25 * pointS) * Time.deltaTime;//οι πόντοι σύμφωνα με το ωρολόγιο
+                pointText.text = ((int)point).ToString();//μετατρέπει την μεταβλητή σε string για χρήση στο Text element στο ui
                 didILost = false;//Απλή boolean
                 gameTimer -= Time.deltaTime;
                 // Only the seconds remaining are shown; a timer above 60 wraps, e.g. 75 shows 15.

@@ -5,7 +5,7 @@ public class VerticalPlatforms : MonoBehaviour
     #region Variables
 
     PlatformEffector2D efeector;
-    float waitTime;
+    float waitTime = 0.25f;
 
     #endregion
 

@@ -110,6 +110,8 @@ public class LevelTests
     public void DoorsTakeThePlayerToTheOtherDoor()
     {
         Begin();
+        // Space pressed away from a door opens none later.
+        level.Play(1, KeyCode.Space);
         level.Play(60, KeyCode.D);
         Assert.True(level.hints[0].activeSelf);
 
@@ -143,7 +145,7 @@ public class LevelTests
         Assert.Equal(90f, level.platform.rotationalOffset);
         level.Play(1, KeyCode.D);
         Assert.Equal(-90f, level.platform.rotationalOffset);
-        level.Play(1, KeyCode.S);
+        level.Play(14, KeyCode.S);
         Assert.Equal(180f, level.platform.rotationalOffset);
 
         // Once S is let go, it has to be held 0.25 s again.
@@ -200,10 +202,10 @@ public class LevelTests
     {
         Begin();
         Assert.Equal("29", Timer.timerText.text);
-        float points = Timer.point;
         level.Play(50);
         Assert.Equal("28", Timer.timerText.text);
-        Assert.True(Timer.point > points);
+        // 125 points a second: 51 frames of 0.02 s give 127.5, shown whole.
+        Assert.Equal("127", Timer.pointText.text);
     }
 
     [Fact]
