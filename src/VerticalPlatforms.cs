@@ -4,7 +4,7 @@ public class VerticalPlatforms : MonoBehaviour
 {
     #region Variables
 
-    PlatformEffector2D efeector;
+    PlatformEffector2D effector;
     float waitTime = 0.25f;
 
     #endregion
@@ -13,7 +13,7 @@ public class VerticalPlatforms : MonoBehaviour
 
     private void Start()
     {
-        efeector = GetComponent<PlatformEffector2D>();
+        effector = GetComponent<PlatformEffector2D>();
     }
 
     /// <summary>
@@ -24,11 +24,11 @@ public class VerticalPlatforms : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.A))
         {
-            efeector.rotationalOffset = 90f;
+            effector.rotationalOffset = 90f;
         }
         if (Input.GetKey(KeyCode.D))
         {
-            efeector.rotationalOffset = -90f;
+            effector.rotationalOffset = -90f;
         }
         if (Input.GetKeyUp(KeyCode.S))
         {
@@ -41,7 +41,7 @@ public class VerticalPlatforms : MonoBehaviour
         {
             if (waitTime <= 0)
             {
-                efeector.rotationalOffset = 180f;
+                effector.rotationalOffset = 180f;
                 waitTime = 0.25f;
             }
             else
@@ -51,7 +51,7 @@ public class VerticalPlatforms : MonoBehaviour
         }
         if (Input.GetKey(KeyCode.W))
         {
-            efeector.rotationalOffset = 0f;
+            effector.rotationalOffset = 0f;
         }
     }
 
