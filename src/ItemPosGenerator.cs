@@ -8,7 +8,7 @@ public class ItemPosGenerator : MonoBehaviour
     public GameObject[] randomPos;
     public GameObject itemToCollect;
 
-    int Pos;
+    int posCount;
     public bool destroyIt;
     CircleCollider2D myCol;
     PlayerMovement thePlayer;
@@ -22,18 +22,17 @@ public class ItemPosGenerator : MonoBehaviour
         destroyIt = false;
         thePlayer = FindObjectOfType<PlayerMovement>();
         CreateItem();
-        // Hides every spawn marker and counts them; Pos ends equal to the array length.
+        // Hides every spawn marker and counts them; posCount ends equal to the array length.
         foreach (GameObject i in randomPos)
         {
-            Pos++;
-            randomPos[(Pos - 1)].SetActive(false);
+            posCount++;
+            randomPos[(posCount - 1)].SetActive(false);
         }
         // Random.Range with ints excludes the upper bound, so the index is always valid; an empty
         // array would fail here.
-        int randomIndex = Random.Range(0, Pos);
+        int randomIndex = Random.Range(0, posCount);
         Vector3 pos = randomPos[randomIndex].transform.position;
-        GameObject instantiated = itemToCollect.gameObject;
-        instantiated = Instantiate(instantiated, pos, Quaternion.identity);
+        GameObject instantiated = Instantiate(itemToCollect, pos, Quaternion.identity);
         instantiated.SetActive(true);
 
         Debug.Log("edw" + randomPos[randomIndex]);
