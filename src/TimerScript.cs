@@ -77,8 +77,7 @@ public class TimerScript : MonoBehaviour
                 // Only the seconds remaining are shown; a timer above 60 wraps, e.g. 75 shows 15.
                 int seconds = (int)(gameTimer % 60);//μένουν τα δευτερόλεπτα στο βρόγχο
 
-                string timetext = string.Format("{00:00}", seconds);//αλλαγή φορμά στην μεταβλητή για χρήση στο ui(Text)
-                timerText.text = timetext;
+                timerText.text = string.Format("{00:00}", seconds);//αλλαγή φορμά στην μεταβλητή για χρήση στο ui(Text)
                 // Marks the loss on the frame the time reaches zero; the next frame enters the
                 // branch below.
                 if (gameTimer <= 0)
